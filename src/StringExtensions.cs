@@ -1,0 +1,6 @@
+namespace HardwareInterface.SDK;
+
+public static class StringExtensions
+{
+    public static bool IsNullOrEmpty(this string s) => string.IsNullOrEmpty(s);
+}
