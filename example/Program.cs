@@ -9,9 +9,12 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
+    static readonly LicenceServer Server = new LicenceServer();
+
     public static void Main(string[] args)
     {
         MonoBehaviour.NewScene();
+        HttpHelper.ServerAddress = Server.Address;
         var scene = new GameObject(args[0]);
         var view = scene.AddComponent<PIPanoView>();
         var service = (SDKService)scene.AddComponent(typeof(SDKService).Assembly.GetType(args[0]));

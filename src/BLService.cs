@@ -116,9 +116,7 @@ public class BLService : SDKService
         string phoneid = SystemInfo.deviceUniqueIdentifier;
         string timestamp = PISectionUploadManager.GetTimeStamp();
 
-        // Passes the SDK version, not the app version, as versioncode; versioncode from
-        // Application.version is left unused.
-        string url = string.Format("https://pivr.pellaria.com/api/v3/available?timestamp={0}&bundleid={1}&phoneid={2}&token={3}&edition={4}&versioncode={5}&platform={6}&customname={7}&verifyresult={8}", timestamp, bundleid, phoneid, _Token, sdkedition, sdkversion, platform, customname, verifyresult);
+        string url = string.Format("https://pivr.pellaria.com/api/v3/available?timestamp={0}&bundleid={1}&phoneid={2}&token={3}&edition={4}&versioncode={5}&platform={6}&customname={7}&verifyresult={8}", timestamp, bundleid, phoneid, _Token, sdkedition, versioncode, platform, customname, verifyresult);
 
         ATrace.Log("Request Auth:" + url);
 
