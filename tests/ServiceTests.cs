@@ -52,4 +52,24 @@ public class ServiceTests
         Assert.Contains("&edition=LevelService&versioncode=1.0&platform=android" + Refused, output);
         Assert.DoesNotContain("token=&", output);
     }
+
+    [Fact]
+    public void GVServiceSettingsLandUnderTheirKeys()
+    {
+        Assert.Contains("{\"MinFov\":\"75\",\"NavModeWindow\":\"0.5\"}", Run("GVService", "0", "OnFullModeMax:75", "OnNavModeWindow:0.5"));
+    }
+
+    [Fact]
+    public void GXServiceStartsPreviewAndQuitsOnceInitialized()
+    {
+        Assert.Equal("native: StartPreview()\n", Capture(new GameObject("GX").AddComponent<GXService>().StartPreview));
+        Assert.Contains("piInit()\nSome Thing Init Failed\nApplication.Quit\nnative: StartPreview()", Run("GXService", "5", "StartPreview"));
+    }
+
+    [Fact]
+    public void ModesReachTheViewAndAnUnknownMeshModeIsRefused()
+    {
+        Assert.Contains("\"MeshMode\":\"EPM_VR\",\"PostProcessMode\":\"Blur\",\"TransitionMode\":\"Fade\"", Run("LevelService", "0", "SetMeshMode:EPM_VR", "SetPostProcessMode:Blur", "SetTransitionMode:Fade"));
+        Assert.False(new GameObject("GX").AddComponent<GXService>().SetMeshMode("NOPE"));
+    }
 }
