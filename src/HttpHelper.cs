@@ -18,7 +18,7 @@ public class HttpHelper : MonoBehaviour
 
     public static HttpHelper Instance => _Instance ??= new GameObject("HttpHelper").AddComponent<HttpHelper>();
 
-    public void GET(string url, Action<string> callback) => StartCoroutine(DoGET(url, callback));
+    public Coroutine GET(string url, Action<string> callback) => StartCoroutine(DoGET(url, callback));
 
     IEnumerator DoGET(string url, Action<string> callback)
     {

@@ -16,16 +16,7 @@ public class PISectionUploadManager
     public IEnumerator GetToken(Action<string> onToken, string key)
     {
         string text = null;
-        bool answered = false;
-        HttpHelper.Instance.GET("https://pivr.pellaria.com/api/v3/token?key=" + Uri.EscapeDataString(key), t =>
-        {
-            text = t;
-            answered = true;
-        });
-        while (!answered)
-        {
-            yield return 0;
-        }
+        yield return HttpHelper.Instance.GET("https://pivr.pellaria.com/api/v3/token?key=" + Uri.EscapeDataString(key), t => text = t);
         if (text != null)
         {
             onToken(JObject.Parse(text).Value<string>("token"));
