@@ -17,15 +17,16 @@ public class ServiceTests
 
     static string Run(params string[] args) => Capture(() => Program.Main(args));
 
-    [Fact]
-    public void EachServiceReportsReady()
+    [Theory]
+    [InlineData("GVService", "")]
+    [InlineData("GXService", "")]
+    [InlineData("LevelService", "\"watermark\":true")]
+    [InlineData("BLService", "\"FlipX\":true},\"watermark\":false")]
+    public void EachServiceReportsReady(string service, string state)
     {
-        foreach (var service in new[] { "GVService", "GXService", "LevelService", "BLService" })
-        {
-            Assert.Contains("native: UnityIsReady()", Run(service, "0"));
-        }
-        Assert.Contains("\"watermark\":true", Run("LevelService", "0"));
-        Assert.Contains("\"FlipX\":true},\"watermark\":false", Run("BLService", "0"));
+        var output = Run(service, "0");
+        Assert.Contains("native: UnityIsReady()", output);
+        Assert.Contains(state, output);
     }
 
     [Fact]
