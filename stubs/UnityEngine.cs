@@ -97,10 +97,17 @@ public class Coroutine
 
     internal Coroutine(IEnumerator routine) => this.routine = routine;
 
-    /// <summary>Resumes the routine once what it last yielded has passed.</summary>
+    /// <summary>Whether what the routine last yielded has passed: a frame, the seconds, or the other coroutine.</summary>
+    bool Ready => routine.Current switch
+    {
+        WaitForSeconds wait => MonoBehaviour.Now >= wait.until,
+        Coroutine co => co.done,
+        _ => true
+    };
+
     internal void Step()
     {
-        if (done || !(routine.Current switch { WaitForSeconds wait => MonoBehaviour.Now >= wait.until, Coroutine co => co.done, _ => true }))
+        if (done || !Ready)
         {
             return;
         }
