@@ -70,43 +70,36 @@ public class GVService : SDKService
     /// </summary>
     public void OnFullModeMax(string v)
     {
-        string message = Params2Json("MinFov", v);
-        OnSendGlobalMessage(message);
+        OnSendGlobalMessage(Params2Json("MinFov", v));
     }
 
     public void OnFullModeBounce(string v)
     {
-        string message = Params2Json("MidFov", v);
-        OnSendGlobalMessage(message);
+        OnSendGlobalMessage(Params2Json("MidFov", v));
     }
 
     public void OnFullModeMidSize(string v)
     {
-        string message = Params2Json("MidY", v);
-        OnSendGlobalMessage(message);
+        OnSendGlobalMessage(Params2Json("MidY", v));
     }
 
     public void OnNavModeWindow(string v)
     {
-        string message = Params2Json("NavModeWindow", v);
-        OnSendGlobalMessage(message);
+        OnSendGlobalMessage(Params2Json("NavModeWindow", v));
     }
 
     public void OnWideAngleModeBounce(string v)
     {
-        string message = Params2Json("WideAngleModeBounce", v);
-        OnSendGlobalMessage(message);
+        OnSendGlobalMessage(Params2Json("WideAngleModeBounce", v));
     }
 
     public void OnWideAnglePatrolSpeed(string v)
     {
-        string message = Params2Json("WideAnglePatrolSpeed", v);
-        OnSendGlobalMessage(message);
+        OnSendGlobalMessage(Params2Json("WideAnglePatrolSpeed", v));
     }
 
     public void OnWideAngleCut(string v)
     {
-        string message = Params2Json("WideAngleCut", v);
-        OnSendGlobalMessage(message);
+        OnSendGlobalMessage(Params2Json("WideAngleCut", v));
     }
 }
